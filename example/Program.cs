@@ -18,7 +18,7 @@ public static class Program
         }
     }
 
-    public static void Run(params string[] words)
+    static void Run(string[] words)
     {
         if (words.Length == 0) return;
         if (words[0] == "set") PlayerPrefs.SetString(words[1], words[2]);
