@@ -235,9 +235,9 @@ public class GamePlayController : MonoBehaviour {
         hitText.text = name + " Shot";
         hitText.CrossFadeAlpha(1, .2f, true);
 
-        StartCoroutine(delayed());
+        StartCoroutine(hideHitText());
     }
-    IEnumerator delayed()
+    IEnumerator hideHitText()
     {
         yield return new WaitForSeconds(2);
         hitText.CrossFadeAlpha(0, .2f, true);
