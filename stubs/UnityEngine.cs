@@ -269,6 +269,7 @@ namespace UnityEngine
     // No baked mesh: the ground plane y = 0 is all walkable.
     public static class NavMesh
     {
+        public const int AllAreas = -1;
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
             hit = new NavMeshHit { position = new Vector3(sourcePosition.x, 0, sourcePosition.z) };

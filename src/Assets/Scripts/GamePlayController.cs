@@ -153,10 +153,10 @@ public class GamePlayController : MonoBehaviour {
         NavMeshHit hit;
 
         path = new NavMeshPath();
-        if (NavMesh.SamplePosition(randomDirection, out hit, walkRadius, -1))
+        if (NavMesh.SamplePosition(randomDirection, out hit, walkRadius, NavMesh.AllAreas))
         {
 
-            NavMesh.CalculatePath(transform.position, hit.position, -1, path);
+            NavMesh.CalculatePath(transform.position, hit.position, NavMesh.AllAreas, path);
 
             if (path != null)
             {
