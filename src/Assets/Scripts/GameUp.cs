@@ -66,7 +66,7 @@ public class GameUp : MonoBehaviour {
             if (timer >= .5f)
             {
                 xpBoost ++;
-                xpBar.fillAmount = ((float)xpBoost / (float)GameC.nextTargetXp);
+                xpBar.fillAmount = (float)xpBoost / GameC.nextTargetXp;
                 XPReward.text = "LvL " + GameC.currentLvl.ToString();
                 XPNeededTxt.text = xpBoost.ToString()+"/"+GameC.nextTargetXp.ToString();
                 if (xpBoost >= GameC.nextTargetXp)
